@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class ArcadeVehicle : Vehicle
+{
+    public float speed;
+    public float maxSpeed = 80;
+
+    public void Awake()
+    {
+        // Kinematic, so forces and collisions never move the body; this script drives it.
+        m_rb.isKinematic = true;
+    }
+
+    public void FixedUpdate()
+    {
+
+
+    }
+
+    public override void Accelerate(float direction, float amount = 1)
+    {
+        Debug.Log(direction);
+
+        if (speed > 0)
+        {
+            if (speed < maxSpeed)
+            {
+                // Amount is speed gained per second; the final step can overshoot maxSpeed
+                // slightly.
+                speed +=  (amount * Time.deltaTime);
+            }
+        }
+        else if (speed > 0) 
+        {
+            speed -= 0.2f * Time.deltaTime;
+        }
+
+        base.m_rb.velocity = transform.forward * speed;
+    }
+
+    public override void Steer(float direction, float amount = 1)
+    {
+    }
+}
