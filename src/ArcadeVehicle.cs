@@ -21,7 +21,7 @@ public class ArcadeVehicle : Vehicle
     {
         Debug.Log(direction);
 
-        if (speed > 0)
+        if (direction > 0)
         {
             if (speed < maxSpeed)
             {

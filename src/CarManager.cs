@@ -52,20 +52,22 @@ public class CarManager : MonoBehaviour
         // Stats change before the material is picked, so the material follows this frame's value.
         DecrementStats();
         //Choose dirtyness of car based on dirtyness variable
+        //clean
+        Material texture = m_CarSettings.DirtyTextures[0];
         //mild dirty
-        if (m_Dirtyness < 33 && m_CurrentTexture != m_CarSettings.DirtyTextures[2])
+        if (m_Dirtyness < 33)
         {
-           m_MeshRenderer.material = m_CarSettings.DirtyTextures[2];
+           texture = m_CarSettings.DirtyTextures[2];
         }
         //medium dirt
-        else if (m_Dirtyness < 66 && m_Dirtyness > 33 && m_CurrentTexture != m_CarSettings.DirtyTextures[1])
+        else if (m_Dirtyness < 66 && m_Dirtyness > 33)
         {
-            m_MeshRenderer.material = m_CarSettings.DirtyTextures[1];
+            texture = m_CarSettings.DirtyTextures[1];
         }
-        //clean
-        else if (m_CurrentTexture != m_CarSettings.DirtyTextures[0])
+        // The material is set only when the band changes, and m_CurrentTexture keeps step with it.
+        if (m_CurrentTexture != texture)
         {
-            m_MeshRenderer.material = m_CarSettings.DirtyTextures[0];
+            m_MeshRenderer.material = m_CurrentTexture = texture;
         }
 
     }
@@ -89,7 +91,7 @@ public class CarManager : MonoBehaviour
                 }
                 if (m_SocialLevel > 0)
                 {
-                    m_SocialLevel -= m_CarSettings.IdleFuelDecrement * Time.deltaTime;
+                    m_SocialLevel -= m_CarSettings.IdleDurabilityDecrement * Time.deltaTime;
                 }
                 break;
 

@@ -1,6 +1,5 @@
 using Cinemachine;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// Spawns flockSize boids inside this object's BoxCollider and, each frame, adds repulsion,

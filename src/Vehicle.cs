@@ -32,7 +32,7 @@ public class Vehicle : MonoBehaviour {
     /// fast, and reversing builds at half rate down to -maxSpeed/2. No input decays forward speed
     /// by 0.8 maxTorque per second.
     /// </summary>
-    public void Accelerate(float direction, float amount = 1.0f)
+    public virtual void Accelerate(float direction, float amount = 1.0f)
     {
 
         if (direction > 0)
@@ -64,7 +64,7 @@ public class Vehicle : MonoBehaviour {
     {
     }
 
-    public void Steer(float direction, float amount = 1.0f)
+    public virtual void Steer(float direction, float amount = 1.0f)
     {
         // Turn rate scales with currentSpeed, so a stopped car cannot turn and a reversing one
         // turns the other way; at speed 4 it turns maxSteeringAngle degrees per second.
