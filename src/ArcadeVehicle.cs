@@ -32,10 +32,12 @@ public class ArcadeVehicle : Vehicle
         }
         else if (speed > 0) 
         {
-            speed -= 0.2f * Time.deltaTime;
+            speed = Mathf.Max(0, speed - 0.2f * Time.deltaTime);
         }
 
         base.m_rb.velocity = transform.forward * speed;
+        // A kinematic body ignores velocity, so the script moves it by this frame's step.
+        m_rb.MovePosition(transform.position + transform.forward * speed * Time.deltaTime);
     }
 
     public override void Steer(float direction, float amount = 1)

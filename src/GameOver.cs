@@ -15,6 +15,9 @@ public class GameOver : MonoBehaviour
     /// </summary>
     public void GameIsOver(int playerIndex)
     {
+        // The first win stands until the restart; later calls change nothing.
+        if (IsInvoking("RestartScene")) return;
+
         winText.text = "Player " + ((playerIndex + 1).ToString()) + " wins!";
 
         for(int i = 0; i < cameraControl.m_Targets.Length; i++)

@@ -30,7 +30,7 @@ public class Vehicle : MonoBehaviour {
     /// <summary>
     /// Forward input adds up to maxTorque per second. Pulling back while moving brakes twice as
     /// fast, and reversing builds at half rate down to -maxSpeed/2. No input decays forward speed
-    /// by 0.8 maxTorque per second.
+    /// by 0.8 maxTorque per second, down to zero.
     /// </summary>
     public virtual void Accelerate(float direction, float amount = 1.0f)
     {
@@ -56,7 +56,7 @@ public class Vehicle : MonoBehaviour {
         }
         else if (currentSpeed > 0)
         {
-            currentSpeed -= .8f * maxTorque * Time.deltaTime;
+            currentSpeed = Mathf.Max(0, currentSpeed - .8f * maxTorque * Time.deltaTime);
         }
     }
 

@@ -97,6 +97,7 @@ namespace UnityEngine
         public static float Exp(float power) => MathF.Exp(power);
         public static float Pow(float f, float p) => MathF.Pow(f, p);
         public static float Abs(float f) => MathF.Abs(f);
+        public static float Max(float a, float b) => MathF.Max(a, b);
     }
 
     /// <summary>An axis-aligned box.</summary>

@@ -95,6 +95,8 @@ public class DrivingTests
         float speed = car.currentSpeed;
         Game.Play("0.5 s");
         Assert.Equal(speed, car.currentSpeed);
+        Game.Play("2");
+        Assert.Equal(0f, car.currentSpeed);
     }
 
     [Fact]
@@ -127,5 +129,7 @@ public class DrivingTests
         Assert.True(car.transform.position.z > -22);
         Game.Play("1");
         Assert.Equal(0.3f, car.speed, 2);
+        Game.Play("2");
+        Assert.Equal(0f, car.speed);
     }
 }
