@@ -90,8 +90,7 @@ public class Flock : MonoBehaviour
     /// </summary>
     float GaussianFalloffFunction(Vector3 distanceVector, float constant)
     {
-        float gFunctionResult = Mathf.Exp(-Mathf.Pow(distanceVector.magnitude, 2) / Mathf.Pow(constant, 2));
-        return gFunctionResult;
+        return Mathf.Exp(-Mathf.Pow(distanceVector.magnitude, 2) / Mathf.Pow(constant, 2));
     }
 
     /// <summary>
@@ -123,17 +122,17 @@ public class Flock : MonoBehaviour
             // Walls and lamp posts need a Collider. The push comes from the nearest point on its
             // bounds; a boid inside the bounds gets a zero offset and no push.
             Collider wallPointCollider = walls[k].GetComponent<Collider>();
-            Vector3 wallPoint = wallPointCollider.ClosestPointOnBounds(currentBoid.transform.position); ;
+            Vector3 wallPoint = wallPointCollider.ClosestPointOnBounds(currentBoid.transform.position);
             Vector3 distanceToWall = currentBoid.transform.position - wallPoint;
             repulsionVariable += distanceToWall * GaussianFalloffFunction(distanceToWall, wallRepulsion);
 
         }
         for (int k = 0; k < lampPosts.Length; k++)
         {
-            Collider wallPointCollider = lampPosts[k].GetComponent<Collider>();
-            Vector3 wallPoint = wallPointCollider.ClosestPointOnBounds(currentBoid.transform.position); ;
-            Vector3 distanceToWall = currentBoid.transform.position - wallPoint;
-            repulsionVariable += distanceToWall * GaussianFalloffFunction(distanceToWall, lampPostRepulsion);
+            Collider lampPostCollider = lampPosts[k].GetComponent<Collider>();
+            Vector3 lampPostPoint = lampPostCollider.ClosestPointOnBounds(currentBoid.transform.position);
+            Vector3 distanceToLampPost = currentBoid.transform.position - lampPostPoint;
+            repulsionVariable += distanceToLampPost * GaussianFalloffFunction(distanceToLampPost, lampPostRepulsion);
 
         }
         return repulsionVariable;
@@ -185,15 +184,15 @@ public class Flock : MonoBehaviour
 
             // Get our player.
 
-            Vector3 smallestDistanceToUnscaledRepulerByPlayer = Vector3.positiveInfinity;
+            Vector3 distanceToNearestPlayer = Vector3.positiveInfinity;
             // Picks the nearest player. With no players the value stays at positive infinity, the
             // falloff below becomes 0 and velocity matching is off.
             for (int j = 0; j < playerTransform.Length; j++)
             {
-                var tmp = currentBoid.transform.position - playerTransform[j].transform.position;
-                if (tmp.magnitude < smallestDistanceToUnscaledRepulerByPlayer.magnitude)
+                var distanceToPlayer = currentBoid.transform.position - playerTransform[j].transform.position;
+                if (distanceToPlayer.magnitude < distanceToNearestPlayer.magnitude)
                 {
-                    smallestDistanceToUnscaledRepulerByPlayer = tmp;
+                    distanceToNearestPlayer = distanceToPlayer;
                 }
             }
 
@@ -201,7 +200,7 @@ public class Flock : MonoBehaviour
             velocityChange += Repulsion(currentBoid, distanceVectors);
             // Alignment is at full strength next to a player and fades with distance; at 15 units
             // it is about 0.37.
-            velocityChange += VelocityMatching(currentBoid, distanceVectors) * GaussianFalloffFunction(smallestDistanceToUnscaledRepulerByPlayer, velocityMatchingConstant);
+            velocityChange += VelocityMatching(currentBoid, distanceVectors) * GaussianFalloffFunction(distanceToNearestPlayer, velocityMatchingConstant);
             velocityChange += Centering(currentBoid, distanceVectors);
 
             // Velocities are changed in place, so later boids in this loop match the
