@@ -27,7 +27,7 @@ public class ArcadeVehicle : Vehicle
             {
                 // Amount is speed gained per second; the final step can overshoot maxSpeed
                 // slightly.
-                speed +=  (amount * Time.deltaTime);
+                speed += amount * Time.deltaTime;
             }
         }
         else if (speed > 0) 
@@ -35,7 +35,7 @@ public class ArcadeVehicle : Vehicle
             speed = Mathf.Max(0, speed - 0.2f * Time.deltaTime);
         }
 
-        base.m_rb.velocity = transform.forward * speed;
+        m_rb.velocity = transform.forward * speed;
         // A kinematic body ignores velocity, so the script moves it by this frame's step.
         m_rb.MovePosition(transform.position + transform.forward * speed * Time.deltaTime);
     }

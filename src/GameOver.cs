@@ -18,7 +18,7 @@ public class GameOver : MonoBehaviour
         // The first win stands until the restart; later calls change nothing.
         if (IsInvoking("RestartScene")) return;
 
-        winText.text = "Player " + ((playerIndex + 1).ToString()) + " wins!";
+        winText.text = "Player " + (playerIndex + 1) + " wins!";
 
         for(int i = 0; i < cameraControl.m_Targets.Length; i++)
         {

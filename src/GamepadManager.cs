@@ -38,7 +38,7 @@ public class GamepadManager : MonoBehaviour
             prevState[i] = state[i];
             state[i] = GamePad.GetState((PlayerIndex)i);
 
-            if (GamePad.GetState((PlayerIndex)i).IsConnected)
+            if (state[i].IsConnected)
             {
                 gamepadStatus[i].isConnected = true;
                 // Join toggles only on the press edge, so holding Start does not flip it every

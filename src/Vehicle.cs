@@ -68,7 +68,7 @@ public class Vehicle : MonoBehaviour {
     {
         // Turn rate scales with currentSpeed, so a stopped car cannot turn and a reversing one
         // turns the other way; at speed 4 it turns maxSteeringAngle degrees per second.
-        transform.Rotate(Vector3.up, (direction) * Time.deltaTime * maxSteeringAngle * (currentSpeed / 4));
+        transform.Rotate(Vector3.up, direction * Time.deltaTime * maxSteeringAngle * (currentSpeed / 4));
 
 
     }
